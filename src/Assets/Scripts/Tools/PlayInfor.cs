@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlayInfor
+{
+    public string name;
+    public int level;
+}
