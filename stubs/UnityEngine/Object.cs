@@ -188,7 +188,15 @@ namespace UnityEngine
         public Quaternion rotation
         {
             get => worldRotation;
-            set => Turn(value * Quaternion.Inverse(worldRotation), worldPosition);
+            set
+            {
+                Quaternion q = value * Quaternion.Inverse(worldRotation);
+                worldRotation = value;
+                foreach (Transform child in children)
+                {
+                    child.Turn(q, worldPosition);
+                }
+            }
         }
 
         public Vector3 eulerAngles
@@ -209,7 +217,7 @@ namespace UnityEngine
         void Turn(Quaternion q, Vector3 pivot)
         {
             worldPosition = pivot + q * (worldPosition - pivot);
-            worldRotation = q * worldRotation;
+            worldRotation = Quaternion.Normalize(q * worldRotation);
             foreach (Transform child in children)
             {
                 child.Turn(q, pivot);
@@ -223,7 +231,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers)
         {
-            rotation = worldRotation * Quaternion.Euler(eulers);
+            rotation = Quaternion.Normalize(worldRotation * Quaternion.Euler(eulers));
         }
 
         public void LookAt(Transform target)
