@@ -13,6 +13,7 @@ static class Game
     public static void Clean()
     {
         Engine.Reset();
+        Host.Release();
         TimeDown.Instance = null;
         Scenes.Register();
     }
