@@ -182,6 +182,10 @@ public class BeginTests
         ui.RangeWardGet("");
         Assert.Equal(3, PlayerPrefs.GetInt("rangeNum"));
         Assert.False(ui.rangeWard.activeSelf);
+        PlayerPrefs.SetInt("rangWardOn", 1);
+        ui = Game.Begin();
+        Assert.True(Host.Tap("RangeWardQuit"));
+        Assert.False(ui.rangeWard.activeSelf);
     }
 
     [Fact]

@@ -166,6 +166,9 @@ public class MainTests
         Assert.Equal(0.4f, mm.bgMusic.volume);
         Assert.True(Host.Tap("closeClassisGO"));
         Assert.False(mm.classicGOBtn.gameObject.activeSelf);
+        Assert.True(Host.Tap("RangeWardClose"));
+        Assert.False(mm.rangWard.activeSelf);
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -204,12 +207,15 @@ public class MainTests
         int share = (all / 2 + 1) * 100 / all;
         Assert.Equal(share + "%", mm.nowPercent.text);
         Assert.Equal(share / 100f, mm.speedSlider.value);
+        Assert.Equal(share / 100f, mm.speedOverSlider.value);
         Host.Wait(179.5f);
         Assert.True(mm.speedGameOver.activeSelf);
         Assert.Equal(share, PlayerPrefs.GetInt("MostPercent"));
         Assert.Equal(5, PlayerPrefs.GetInt("levelnum"));
         Assert.Equal("5", mm.rewardText.text);
         Assert.True(Game.Asked(4));
+        Assert.True(Host.Tap("closeSpeedGO"));
+        Assert.False(mm.speedGOBtn.gameObject.activeSelf);
         Host.Tap("SpeedModelRelifeButton");
         Assert.True(Game.Asked(11));
         mm.SpeedModelRelife("");

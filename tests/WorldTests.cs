@@ -38,35 +38,36 @@ public class WorldTests
 
         string[] names = { "bigger(Clone)", "score(Clone)", "speed(Clone)" };
         string[] buffs = { "更大！黑洞尺寸提升！", "更多！分数获得提升！", "更快！极速效果装填！" };
-        GameObject box = mm.airBoxs[0];
-        int k = Array.IndexOf(names, box.name);
-        Game.Over(mm.play, box);
-        Assert.True(Game.Until(() => pc.airDropButtons[k].activeSelf, 1));
-        Assert.Equal("X1", pc.airDropGiftTexts[k].text);
-        Assert.True(Host.Tap("AirGiftOpen " + k));
-        Assert.True(pc.airGift.activeSelf);
-        Assert.Same(pc.airGifrButtonImages[k], pc.airGiftImage.sprite);
-        Host.Tap("AirDropBuffGet");
-        Assert.True(Game.Asked(6 + k));
-        int level = pc.scalelevel;
-        int scores = pc.scores;
-        if (k == 0)
+        for (int b = 0; b < 2; b++)
         {
-            pc.AirDropBigger("");
+            GameObject box = mm.airBoxs.First(x => x.transform.position.y > 0);
+            int k = Array.IndexOf(names, box.name);
+            Game.Over(mm.play, box);
+            Assert.True(Game.Until(() => pc.airDropButtons[k].activeSelf, 1));
+            Assert.Equal("X1", pc.airDropGiftTexts[k].text);
+            Assert.True(Host.Tap("AirGiftOpen " + k));
+            Assert.True(pc.airGift.activeSelf);
+            Assert.Same(pc.airGifrButtonImages[k], pc.airGiftImage.sprite);
+            int level = pc.scalelevel;
+            int scores = pc.scores;
+            int whole = b + 1;
+            if (b == 0)
+            {
+                Host.Tap("AirGiftGetHalf");
+            }
+            else
+            {
+                Host.Tap("AirDropBuffGet");
+                Assert.True(Game.Asked(6 + k));
+                Action<string>[] callbacks = { pc.AirDropBigger, pc.AirDropMoreScore, pc.AirDropMoreSpeed };
+                callbacks[k]("");
+            }
+            Assert.Equal(buffs[k], pc.airBoxText.text);
+            Assert.Equal(k == 0 ? level + 2 * whole : level, pc.scalelevel);
+            Assert.Equal(k == 1 ? scores + 50 * whole : scores, pc.scores);
+            Assert.False(pc.airDropButtons[k].activeSelf);
+            Assert.False(pc.airGift.activeSelf);
         }
-        else if (k == 1)
-        {
-            pc.AirDropMoreScore("");
-        }
-        else
-        {
-            pc.AirDropMoreSpeed("");
-        }
-        Assert.Equal(buffs[k], pc.airBoxText.text);
-        Assert.Equal(k == 0 ? level + 4 : level, pc.scalelevel);
-        Assert.Equal(k == 1 ? scores + 100 : scores, pc.scores);
-        Assert.False(pc.airDropButtons[k].activeSelf);
-        Assert.False(pc.airGift.activeSelf);
     }
 
     [Fact]
