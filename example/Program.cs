@@ -40,7 +40,7 @@ while ((line = Console.ReadLine()) != null)
                 Console.WriteLine("no skin list");
             }
             break;
-        case "key":
+        case "key" when rest == "escape":
             Engine.Press(KeyCode.Escape);
             break;
         case "show":

@@ -23,7 +23,7 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<Routine> routines = new List<Routine>();
         internal static readonly List<(Object obj, double at)> destroys = new List<(Object, double)>();
-        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static string pendingScene;
         static bool building;
         static int frame;
@@ -137,15 +137,6 @@ namespace UnityEngine
             }
             Sweep();
             keyDown = null;
-        }
-
-        // Frames of 0.02 s for the given seconds.
-        public static void Run(float seconds)
-        {
-            for (int i = 0; i < Math.Round(seconds / 0.02f); i++)
-            {
-                Frame();
-            }
         }
 
         static GameObject Root(GameObject go) => go.transform.parent == null ? go : Root(go.transform.parent.gameObject);
