@@ -63,6 +63,7 @@ public class WorldTests
                 callbacks[k]("");
             }
             Assert.Equal(buffs[k], pc.airBoxText.text);
+            Assert.True(pc.airBoxText.gameObject.activeSelf);
             Assert.Equal(k == 0 ? level + 2 * whole : level, pc.scalelevel);
             Assert.Equal(k == 1 ? scores + 50 * whole : scores, pc.scores);
             Assert.False(pc.airDropButtons[k].activeSelf);

@@ -344,6 +344,7 @@ public class PlayControl : MonoBehaviour {
   
     public void AirDropBigger(string i)
     {
+        airBoxText.gameObject.SetActive(true);
         airBoxText.text = "更大！黑洞尺寸提升！";
         if(i=="Evnetec")
         {
