@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // The scenes and prefabs, built in code as the Unity editor would hold them, with every field the scripts read.
-// Missing art is blank placeholders.
+// Missing art is blank placeholders. The holes and the ground are on layer 2 (Ignore Raycast), out of CameraWatch's ray.
 public static class Scenes
 {
     public static void Register()
@@ -127,6 +127,7 @@ public static class Scenes
         Transform food = mm.canBeEat.transform;
         GameObject ground = Thing("ground", "Plane", null, 0, -0.5f, 0, 1);
         ground.transform.localScale = new Vector3(310, 1, 310);
+        ground.layer = 2;
         float[] corners = { 40, -40 };
         List<Transform> starts = new List<Transform>();
         foreach (float x in corners)
@@ -179,6 +180,7 @@ public static class Scenes
         mm.skins = Art("skin", 44);
         GameObject hole = Obj("hole", null, 40, 0, 40);
         hole.tag = "Player";
+        hole.layer = 2;
         hole.transform.localScale = new Vector3(3, 0.2f, 3);
         Box(hole, true, 20);
         mm.play = hole;
@@ -220,6 +222,7 @@ public static class Scenes
             float radius = i < 9 ? 100 : 120;
             GameObject enemy = Obj("enemy" + i, mm.enenmySystem.transform, radius * (float)Math.Cos(angle), 0, radius * (float)Math.Sin(angle), i < 9);
             enemy.tag = "enemy";
+            enemy.layer = 2;
             enemy.transform.localScale = new Vector3(3, 0.15f, 3);
             Box(enemy, true, 27);
             EnemyAI ai = enemy.AddComponent<EnemyAI>();

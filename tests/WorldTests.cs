@@ -226,7 +226,12 @@ public class WorldTests
         Assert.Same(watch.alphyShader, part.materials[0].shader);
         Assert.Equal(0.1f, part.materials[0].color.a);
         Assert.Equal(9, part.gameObject.layer);
+        house.position += new Vector3(40, 0, 0);
+        Host.Wait(0.1f);
+        Assert.Same(Shader.Find("Standard"), part.materials[0].shader);
+        Assert.Equal(1, part.materials[0].color.a);
         pc.scalelevel = 6;
+        house.position -= new Vector3(40, 0, 0);
         Host.Wait(0.1f);
         Assert.Same(Shader.Find("Standard"), part.materials[0].shader);
         Assert.Equal(1, part.materials[0].color.a);

@@ -107,12 +107,12 @@ namespace UnityEngine
             }
         }
 
-        // The boxes that the ray meets within the distance.
+        // The boxes that the ray meets within the distance, on every layer but Ignore Raycast (2), as Unity's default mask.
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             Vector3 d = direction.normalized;
-            foreach (BoxCollider box in Boxes())
+            foreach (BoxCollider box in Boxes().FindAll(b => b.gameObject.layer != 2))
             {
                 Vector3 min = box.min;
                 Vector3 max = box.max;
