@@ -26,10 +26,9 @@ public static class Host
     {
         for (int i = 0; i < Math.Round(seconds / 0.02f); i++)
         {
-            YaoGanControl joystick = UnityEngine.Object.FindObjectOfType<YaoGanControl>();
-            if (held && joystick != null)
+            if (held)
             {
-                joystick.OnDragIng();
+                UnityEngine.Object.FindObjectOfType<YaoGanControl>()?.OnDragIng();
             }
             Engine.Frame();
         }
