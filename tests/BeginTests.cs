@@ -87,6 +87,12 @@ public class BeginTests
         Assert.Same(ui.skins[13], ui.skinIntroduce.sprite);
         Assert.False(ui.skinSystem.activeSelf);
         Assert.True(ui.gameModelButton.activeSelf && ui.skinButton.activeSelf);
+        ui = Game.Begin();
+        Host.Tap("SkinSystemOpen");
+        Host.Wait(0.1f);
+        Assert.True(ui.skinScroll.skinIntroduce[13].activeSelf);
+        Host.Tap("SkinChoose");
+        Assert.Equal(13, PlayerPrefs.GetInt("SkinChooseNum"));
 
         Game.Find<MoneyAD>().Num25Buy();
         Assert.True(Game.Asked(0));

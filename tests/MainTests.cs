@@ -68,12 +68,13 @@ public class MainTests
         Vector3 stopped = hole.position;
         Host.Wait(0.5f);
         Assert.Equal(stopped, hole.position);
-        hole.position = new Vector3(153.9f, 0, 0);
+        hole.position = new Vector3(153.9f, 0, 153.9f);
         Host.Drag(300, 300);
         Host.Wait(0.02f);
-        Host.Drag(400, 300);
+        Host.Drag(400, 400);
         Host.Wait(0.5f);
         Assert.Equal(154, hole.position.x);
+        Assert.Equal(154, hole.position.z);
     }
 
     [Fact]
@@ -112,6 +113,7 @@ public class MainTests
         mm.play.transform.position = new Vector3(0, 0, 60);
         GameObject enemy = mm.enemyList[0];
         enemy.transform.localScale = new Vector3(9, 0.15f, 9);
+        enemy.GetComponent<EnemyAI>().scalelevel = 3;
         Game.Over(enemy, mm.play);
         Assert.True(Game.Until(() => pc.eatEnemyText.gameObject.activeSelf, 1));
         Assert.Equal("成功吞噬对手 +2", pc.eatEnemyText.text);
@@ -125,6 +127,7 @@ public class MainTests
         Host.Wait(4.1f);
         Assert.Equal(0, enemy.transform.position.y);
         Assert.Equal(new Vector3(3, 0.15f, 3), enemy.transform.localScale);
+        Assert.Equal(0, enemy.GetComponent<EnemyAI>().scalelevel);
         Assert.True(Game.Until(() => enemy.GetComponent<Collider>().enabled, 5.3f));
     }
 

@@ -79,6 +79,9 @@ public class RuleTests
         PlayerPrefs.SetInt("rangeNum", 2);
         Assert.False(Game.Begin().rangeWard.activeSelf);
         Assert.False(Game.Asked(4));
+        Game.Find<MoneyAD>().ADOnoff("off");
+        Game.Find<MoneyAD>().InsertAD();
+        Assert.True(Game.Asked(4));
     }
 
     [Fact]
@@ -227,6 +230,8 @@ public class RuleTests
         Host.Wait(5.1f);
         Assert.False(pc.relifeUI.activeSelf);
         Assert.Equal(new Vector3(3, 0.2f, 3), mm.play.transform.localScale);
+        Assert.Equal(0, pc.scalelevel);
+        Assert.Equal(0, Game.Get<float>(pc, "scaleeatnum"));
         Assert.Equal(0, mm.play.transform.position.y);
         Assert.StartsWith("无敌还剩", pc.relifeText.text);
         Assert.False(hole.enabled);
@@ -247,9 +252,14 @@ public class RuleTests
     {
         MainMannger mm = Game.Play("ModelChooseTwo");
         GameObject big = mm.enemyList[0];
+        big.GetComponent<EnemyAI>().scores = 50;
+        mm.enemyList[1].GetComponent<EnemyAI>().scores = 40;
+        mm.play.GetComponent<PlayControl>().scores = 30;
+        Host.Wait(1.5f);
         big.transform.localScale = new Vector3(9, 0.15f, 9);
         Game.Over(big, mm.play);
         Assert.True(Game.Until(() => mm.lifeGameOver.activeSelf, 1));
+        Assert.Equal("3", mm.beEatText.text);
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(big.GetComponent<EnemyAI>().enemysName, mm.play.GetComponent<PlayControl>().enemyEatText2.text);
         Assert.True(Game.Asked(100));
@@ -279,6 +289,12 @@ public class RuleTests
         mm.play.transform.position = home + new Vector3(20, -home.y, 0);
         Assert.True(Game.Until(() => house.transform.position == home, 61));
         Assert.Equal(new Vector3(3, 3, 3), house.transform.localScale);
+        Transform walker = Game.Find<HumanAI>().transform;
+        Vector3 start = walker.position;
+        walker.position = new Vector3(start.x, -5, start.z);
+        walker.GetComponent<Rigidbody>().velocity = new Vector3(0, -40, 0);
+        Assert.True(Game.Until(() => walker.position.y > 0, 10.1f));
+        Assert.Equal(Vector3.zero, walker.GetComponent<Rigidbody>().velocity);
 
         mm = Game.Play("ModelChooseThree");
         GameObject human = Game.Nearest(mm, "human");

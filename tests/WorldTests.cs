@@ -161,9 +161,10 @@ public class WorldTests
         enemy.position = mm.play.transform.position + new Vector3(5, 0, 0);
         Assert.Same(mm.play, ai.TargetFind(true));
 
-        enemy.position = new Vector3(160, 0, 0);
+        enemy.position = new Vector3(160, 0, 160);
         Engine.Frame();
         Assert.Equal(154, enemy.position.x);
+        Assert.Equal(154, enemy.position.z);
     }
 
     [Fact]
@@ -184,6 +185,8 @@ public class WorldTests
         Assert.True(Vector3.Distance(second.car.transform.position, second.poss[1].position) < 1.5f);
         Assert.True(Game.Until(() => second.car.activeSelf, 5.1f));
         Assert.True(Vector3.Distance(first, second.car.transform.position) < 0.2f);
+        Host.Wait(0.5f);
+        Assert.True(Vector3.Distance(first, second.car.transform.position) > 2);
     }
 
     [Fact]
@@ -201,7 +204,10 @@ public class WorldTests
 
         Assert.True(Game.Until(() => second.transform.position.y < -4, 10));
         Assert.True(Vector3.Distance(second.transform.position, second.poss[1].position) < 5.5f);
+        // The fall under the ground that the stand-in does not simulate.
+        second.GetComponent<Rigidbody>().velocity = new Vector3(0, -40, 0);
         Assert.True(Game.Until(() => Vector3.Distance(second.transform.position, first) < 0.1f, 5.1f));
+        Assert.Equal(Vector3.zero, second.GetComponent<Rigidbody>().velocity);
     }
 
     [Fact]

@@ -97,7 +97,6 @@ public class MoneyAD : MonoBehaviour {
         {
             PlayerPrefs.SetInt("ADOnOff", 0);
         }
-        PlayerPrefs.SetInt("ADOnOff",1);
     }
 
 }

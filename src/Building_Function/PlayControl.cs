@@ -82,6 +82,8 @@ public class PlayControl : MonoBehaviour {
                 unDie = true;
                 player.transform.position = relifePos;
                 player.transform.localScale = new Vector3(firstscal, 0.2f, firstscal);
+                scalelevel = 0;
+                scaleeatnum = 0;
                 relifeTime = 5.5f;
             }
         }
@@ -487,7 +489,7 @@ public class PlayControl : MonoBehaviour {
         {
             player.transform.position = new Vector3(player.transform.position.x, player.transform.position.y, 154);
         }
-        else if(player.transform.position.x<-154)
+        if(player.transform.position.x<-154)
         {
             player.transform.position = new Vector3(-154, player.transform.position.y, player.transform.position.z);
         }

@@ -13,7 +13,7 @@ public class SkinScroll : MonoBehaviour,IBeginDragHandler, IEndDragHandler {
     public int chooseNum;
 
     void Start () {
-        chooseNum = 0;
+        chooseNum = PlayerPrefs.GetInt("SkinChooseNum");
         skinIntroduce[chooseNum].SetActive(true);
         GoToChooseSkin();//开始寻找皮肤
 

@@ -29,9 +29,11 @@ namespace UnityEngine
         public GameObject gameObject { get; }
     }
 
-    // There is no physics simulation: a force moves nothing.
+    // There is no physics simulation: a force moves nothing, and the velocity is only kept.
     public class Rigidbody : Component
     {
+        public Vector3 velocity;
+
         public void AddForce(Vector3 force)
         {
         }

@@ -583,7 +583,7 @@ public class MainMannger:MonoBehaviour {
     public void LifeModelEatOver(){
         lifeGameOver.SetActive(true);
         moneyAD.NativeShowAD();
-        beEatText.text=levels+"";
+        beEatText.text=(playLevel+1)+"";
         bgMusic.volume=0.4f;
         Time.timeScale=0;
     }

@@ -48,7 +48,7 @@ public class CarAISecond : MonoBehaviour
                 possnum++;
                 targepos = poss[possnum].position;
             }
-            else if (possnum == poss.Length - 1)
+            else if (possnum == poss.Length - 1 && car.activeSelf)
             {
                 car.SetActive(false);
                 StartCoroutine(CarBack());

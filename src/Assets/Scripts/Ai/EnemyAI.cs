@@ -113,6 +113,8 @@ public class EnemyAI : MonoBehaviour
                 unDie = true;
                 enemy.transform.position = relifePos;
                 enemy.transform.localScale = new Vector3(firstscal, 0.15f, firstscal);
+                scalelevel = 0;
+                scaleeatnum = 0;
                 relifeTime = 5.5f;
             }
         }
@@ -367,7 +369,7 @@ public class EnemyAI : MonoBehaviour
         {
             enemy.transform.position = new Vector3(enemy.transform.position.x, enemy.transform.position.y, 154);
         }
-        else if (enemy.transform.position.x < -154)
+        if (enemy.transform.position.x < -154)
         {
             enemy.transform.position = new Vector3(-154, enemy.transform.position.y, enemy.transform.position.z);
         }

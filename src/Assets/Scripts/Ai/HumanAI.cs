@@ -57,6 +57,7 @@ public class HumanAI : MonoBehaviour
             human.transform.position = firstpos;
             human.transform.localScale = firstscale;
             human.transform.rotation = firstquaternion;
+            humanrigid.velocity = Vector3.zero;
             isfall = false;
         }
     }

@@ -79,6 +79,7 @@ public class HumanAI2 : MonoBehaviour
         human.transform.position = firstpos;
         human.transform.localScale = firstscale;
         human.transform.rotation = firstquaternion;
+        humanrigid.velocity = Vector3.zero;
     }
 
     void OnCollisionEnter(Collision coll)
