@@ -72,7 +72,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
         public bool activeSelf => active;
 
         // Takes part: it and all its parents are active, in the scene.

@@ -74,7 +74,7 @@ public class BeginUI : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        timeDown = TimeDown.Instance.GetComponent<TimeDown>();
+        timeDown = TimeDown.Instance;
         PlayerPrefs.SetString("GameMode", "mode1_jingdian");
         Time.timeScale = 1;
         NameInputTest();
@@ -247,7 +247,6 @@ public class BeginUI : MonoBehaviour
         skinLockImages[13].SetActive(false);
         skinLockImages[14].SetActive(false);
 
-        skinLockImages[14].SetActive(false);
         skinLockImages[15].SetActive(false);
         skinLockImages[16].SetActive(false);
         skinLockImages[17].SetActive(false);
@@ -409,7 +408,7 @@ public class BeginUI : MonoBehaviour
     {
         skinButton.SetActive(true);
         nameInput.gameObject.SetActive(true);
-        skinSystem.gameObject.SetActive(false);
+        skinSystem.SetActive(false);
         gameModelButton.SetActive(true);
         gameBeginButton.SetActive(true);
         moneyAD.NativeCloseAD();
@@ -439,7 +438,7 @@ public class BeginUI : MonoBehaviour
         {
             //如果没有签到天数，那么一定没有签到时间，因此要设置签到日期为今天
             System.DateTime nowTime = System.DateTime.Now;
-            string time = nowTime.ToShortDateString().ToString();
+            string time = nowTime.ToShortDateString();
             PlayerPrefs.SetString("qiandaotime", time);
 
 
@@ -467,8 +466,7 @@ public class BeginUI : MonoBehaviour
                         unLockImages[i].SetActive(true);
                     }
 
-                    System.DateTime todaynowTime = System.DateTime.Now;
-                    string todaytime = nowTime.ToShortDateString().ToString();
+                    string todaytime = nowTime.ToShortDateString();
                     PlayerPrefs.SetString("qiandaotime", todaytime);
 
                     todayImage.sprite = dayImages[qiandaonum];
@@ -537,7 +535,7 @@ public class BeginUI : MonoBehaviour
             {
                 levelTexture.sprite = levelImages[level];
                 int nextlevelnum = levelNum[level + 1];
-                levelSlider.value = (float)levelnum / (float)nextlevelnum;
+                levelSlider.value = (float)levelnum / nextlevelnum;
                 levelText.text = levelnum + "/" + nextlevelnum;
             }
             else

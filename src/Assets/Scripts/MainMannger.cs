@@ -258,7 +258,7 @@ public class MainMannger:MonoBehaviour {
         MapControl();
 
 
-		crownTarge=(play.transform);
+		crownTarge=play.transform;
         //模式测试
         ModelTest();
 
@@ -681,7 +681,7 @@ public class MainMannger:MonoBehaviour {
 
         }
         
-        int num = (int)((a * 100) / maxEatnum);
+        int num = a * 100 / maxEatnum;
 
         maxEatScroes = num;
         overPercent.text=num+"%";
@@ -1001,7 +1001,7 @@ public class MainMannger:MonoBehaviour {
             if (num<9)
             {
                 for(int i=0;i<hideSkinDropPos.Length;i++){
-                    GameObject box= GameObject.Instantiate(hideSkinDropBox,hideSkinDropPos[i].position,Quaternion.identity);
+                    GameObject.Instantiate(hideSkinDropBox,hideSkinDropPos[i].position,Quaternion.identity);
                 }
             }
         }
@@ -1086,7 +1086,7 @@ public class MainMannger:MonoBehaviour {
             if (loadTimeNum[i]<300)
             {
                 loadTimeNum [i]+=10-i;
-                loadPlayerSliders [i].value=(float)(loadTimeNum [i]/300.0f);
+                loadPlayerSliders [i].value=loadTimeNum [i]/300.0f;
                 loadTimeTexts [i].text=loadTimeNum [i]/3+"%";
                 
             }else{
@@ -1128,7 +1128,7 @@ public class MainMannger:MonoBehaviour {
             {
                 fiveStarGood.SetActive(true);
                 System.DateTime nowtime = System.DateTime.Now;
-                string Year = nowtime.ToShortDateString().ToString();
+                string Year = nowtime.ToShortDateString();
                 PlayerPrefs.SetString("fiveStarTime",Year);
             }else{
                 string dateStr=PlayerPrefs.GetString("fiveStarTime");

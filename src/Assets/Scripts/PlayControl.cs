@@ -66,7 +66,7 @@ public class PlayControl : MonoBehaviour {
              Quaternion glor = Quaternion.Euler(0, angle, 0);
              player.transform.rotation = Quaternion.Lerp(player.transform.rotation, glor, 15 * Time.deltaTime);
 
-            player.transform.Translate(Vector3.forward * (8f + 0.5f * scalelevel+airDropAddSpeed) * Time.deltaTime * 1, Space.Self);//加速
+            player.transform.Translate(Vector3.forward * (8f + 0.5f * scalelevel+airDropAddSpeed) * Time.deltaTime, Space.Self);//加速
         }
         PlayPosTest();
 
@@ -95,7 +95,7 @@ public class PlayControl : MonoBehaviour {
             if(unDieTime<0.3f)
             {
                 relifeText.gameObject.SetActive(false);
-                player.gameObject.GetComponent<Collider>().enabled = true;
+                player.GetComponent<Collider>().enabled = true;
                 unDieTime = 5.5f;
                 unDie = false;
             }
@@ -151,14 +151,14 @@ public class PlayControl : MonoBehaviour {
 
         }
 
-        if(player.gameObject.transform.position.y<-0.05f)//死亡
+        if(player.transform.position.y<-0.05f)//死亡
         {
             if(mainMannger.classModelOn)
             {
                 killNum = 0;
                 isRelife = true;
-                relifeUI.gameObject.SetActive(true);
-                player.gameObject.GetComponent<Collider>().enabled = false;
+                relifeUI.SetActive(true);
+                player.GetComponent<Collider>().enabled = false;
                 relifePos = new Vector3(player.transform.position.x, 0, player.transform.position.z);
             }
             if(mainMannger.lifeModelOn)
@@ -319,7 +319,7 @@ public class PlayControl : MonoBehaviour {
         {
             scaleeatnum = 0;
             scalelevel += 1;
-            scalelevel = Mathf.Clamp(scalelevel, 0, max:20);
+            scalelevel = Mathf.Clamp(scalelevel, 0, 20);
             player.transform.localScale = new Vector3(firstscal + scalenum * scalelevel, player.transform.localScale.y, firstscal + scalenum * scalelevel);
         }
     }
@@ -362,7 +362,7 @@ public class PlayControl : MonoBehaviour {
         airDropGiftTexts[0].text = "X" + airDropNum[0].ToString();
         if (airDropNum[0] == 0)
         {
-            airDropButtons[0].gameObject.SetActive(false);
+            airDropButtons[0].SetActive(false);
         }
         airGift.SetActive(false);
     }
@@ -384,7 +384,7 @@ public class PlayControl : MonoBehaviour {
         airDropGiftTexts[1].text = "X" + airDropNum[1].ToString();
         if (airDropNum[1] == 0)
         {
-            airDropButtons[1].gameObject.SetActive(false);
+            airDropButtons[1].SetActive(false);
         }
         airGift.SetActive(false);
     }
@@ -406,7 +406,7 @@ public class PlayControl : MonoBehaviour {
         airDropGiftTexts[2].text = "X" + airDropNum[2].ToString();
         if (airDropNum[2] == 0)
         {
-            airDropButtons[2].gameObject.SetActive(false);
+            airDropButtons[2].SetActive(false);
         }
         airGift.SetActive(false);
     }

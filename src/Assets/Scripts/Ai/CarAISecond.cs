@@ -26,7 +26,7 @@ public class CarAISecond : MonoBehaviour
 
     private void Update()
     {
-        Vector3 target = new Vector3(targepos.x, car.transform.position.y, targepos.z) - (new Vector3(car.transform.position.x, car.transform.position.y, car.transform.position.z));
+        Vector3 target = new Vector3(targepos.x, car.transform.position.y, targepos.z) - car.transform.position;
         float angleY = Vector3.Angle(Vector3.forward, target);
 
         //判断左右角度

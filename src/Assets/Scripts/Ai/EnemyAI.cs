@@ -64,7 +64,7 @@ public class EnemyAI : MonoBehaviour
         //敌人要过几秒之后再开始行动，这样可以让玩家先反应
         if (mainMannger.loadTime > 5)
         {
-            Vector3 target1 = new Vector3(target.transform.position.x, enemy.transform.position.y, target.transform.position.z) - (new Vector3(enemy.transform.position.x, enemy.transform.position.y, enemy.transform.position.z));
+            Vector3 target1 = new Vector3(target.transform.position.x, enemy.transform.position.y, target.transform.position.z) - enemy.transform.position;
             float angleY = Vector3.Angle(Vector3.forward, target1);
 
             //判断左右角度
@@ -125,7 +125,7 @@ public class EnemyAI : MonoBehaviour
             unDieTime -= Time.deltaTime;
             if (unDieTime < 0.3f)
             {
-                enemy.gameObject.GetComponent<Collider>().enabled = true;
+                enemy.GetComponent<Collider>().enabled = true;
                 unDieTime = 5.5f;
                 unDie = false;
             }
@@ -225,10 +225,10 @@ public class EnemyAI : MonoBehaviour
                 coll.gameObject.transform.position = Vector3.Lerp(coll.gameObject.transform.position, vall, 10 * Time.deltaTime);
             }
 
-            if (enemy.gameObject.transform.position.y < -0.01f)
+            if (enemy.transform.position.y < -0.01f)
             {
                 isRelife = true;
-                enemy.gameObject.GetComponent<Collider>().enabled = false;
+                enemy.GetComponent<Collider>().enabled = false;
                 relifePos = new Vector3(enemy.transform.position.x, 0, enemy.transform.position.z);
             }
         }

@@ -67,7 +67,7 @@ public class HumanAI : MonoBehaviour
         //在跑动时间内前进并跳动
         if (timecount < timerun)
         {
-            transform.Translate(Vector3.forward * 1 * Time.deltaTime, Space.Self);
+            transform.Translate(Vector3.forward * Time.deltaTime, Space.Self);
             if (ground)
             {
                 humanrigid.AddForce(Vector3.up * 5000);

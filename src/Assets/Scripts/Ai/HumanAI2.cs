@@ -29,7 +29,7 @@ public class HumanAI2 : MonoBehaviour
 
     private void Update()
     {
-        Vector3 target = new Vector3(targepos.x, human.transform.position.y, targepos.z) - (new Vector3(human.transform.position.x, human.transform.position.y, human.transform.position.z));
+        Vector3 target = new Vector3(targepos.x, human.transform.position.y, targepos.z) - human.transform.position;
         float angleY = Vector3.Angle(Vector3.forward, target);
 
         //判断左右角度
