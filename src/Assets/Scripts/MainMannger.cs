@@ -316,7 +316,7 @@ public class MainMannger:MonoBehaviour {
 				rankTime=0;
 			}
 			//皇冠
-			crown.transform.Rotate (new Vector3 (0,1,0)*200*Time.deltaTime);
+			crown.transform.Rotate (Vector3.up*200*Time.deltaTime);
 			crown.transform.position=Vector3.Lerp(crown.transform.position,crownTarge.transform.position+new Vector3(-0.068f,0.263f,-0.045f),40*Time.deltaTime);
 			crown.transform.localScale=new Vector3(crownTarge.transform.localScale.x*0.3f,crownTarge.transform.localScale.x*0.3f,crownTarge.transform.localScale.x*0.3f);
             

@@ -17,7 +17,7 @@ public class PlayControl : MonoBehaviour {
     public Text eatEnemyText;
     public Text continueKill;
 
-    Vector3 relifePos = new Vector3(0,0,0);
+    Vector3 relifePos = Vector3.zero;
     float relifeTime = 5.5f;
     float unDieTime = 5.5f;
     int killNum;

@@ -69,6 +69,6 @@ public class YaoGanControl : MonoBehaviour {
         isturn = false;
         //3.重置触摸探头
         this.yaoGanTouch.position = this.moveBackPos;
-        cardir = new Vector3(0, 0, 0);
+        cardir = Vector3.zero;
     }
 }

@@ -18,7 +18,7 @@ public class EnemyAI : MonoBehaviour
     public Text enemyNameText;
     public string enemysName;
     public MainMannger mainMannger;
-    private Vector3 relifePos = new Vector3(0, 0, 0);
+    private Vector3 relifePos = Vector3.zero;
     private bool isRelife;
     private float relifeTime = 5.5f;
     private bool unDie;
