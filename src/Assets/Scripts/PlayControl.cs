@@ -63,8 +63,8 @@ public class PlayControl : MonoBehaviour {
             angle = Vector3.Angle(Vector3.forward, YaoGanControl.cardir);
             Vector3 n = Vector3.Cross(Vector3.forward, YaoGanControl.cardir);
             angle *= Mathf.Sign(Vector3.Dot(n, Vector3.up));
-             Quaternion glor = Quaternion.Euler(0, angle, 0);
-             player.transform.rotation = Quaternion.Lerp(player.transform.rotation, glor, 15 * Time.deltaTime);
+             Quaternion qua = Quaternion.Euler(0, angle, 0);
+             player.transform.rotation = Quaternion.Lerp(player.transform.rotation, qua, 15 * Time.deltaTime);
 
             player.transform.Translate(Vector3.forward * (8f + 0.5f * scalelevel+airDropAddSpeed) * Time.deltaTime, Space.Self);//加速
         }
@@ -310,12 +310,12 @@ public class PlayControl : MonoBehaviour {
 
         }
 
-        int slv = scalelevel + 1;
-        if (slv > 6)
+        int nextLevel = scalelevel + 1;
+        if (nextLevel > 6)
         {
-            slv = 6;
+            nextLevel = 6;
         }
-        if (scaleeatnum >= slv * 5)
+        if (scaleeatnum >= nextLevel * 5)
         {
             scaleeatnum = 0;
             scalelevel += 1;

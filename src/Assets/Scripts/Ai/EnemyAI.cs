@@ -64,11 +64,11 @@ public class EnemyAI : MonoBehaviour
         //敌人要过几秒之后再开始行动，这样可以让玩家先反应
         if (mainMannger.loadTime > 5)
         {
-            Vector3 target1 = new Vector3(target.transform.position.x, enemy.transform.position.y, target.transform.position.z) - enemy.transform.position;
-            float angleY = Vector3.Angle(Vector3.forward, target1);
+            Vector3 toTarget = new Vector3(target.transform.position.x, enemy.transform.position.y, target.transform.position.z) - enemy.transform.position;
+            float angleY = Vector3.Angle(Vector3.forward, toTarget);
 
             //判断左右角度
-            Vector3 cross = Vector3.Cross(Vector3.forward, target1);
+            Vector3 cross = Vector3.Cross(Vector3.forward, toTarget);
             angleY *= Mathf.Sign(Vector3.Dot(cross, Vector3.up));
 
             Quaternion qua = Quaternion.Euler(0, angleY, 0);
@@ -131,8 +131,8 @@ public class EnemyAI : MonoBehaviour
             }
         }
 
-        float yy = enemy.transform.localScale.x / 2;
-        enemyName.transform.position = enemy.transform.position + new Vector3(0, 0.1f, yy * 1.2f);
+        float radius = enemy.transform.localScale.x / 2;
+        enemyName.transform.position = enemy.transform.position + new Vector3(0, 0.1f, radius * 1.2f);
         enemyName.transform.localScale = new Vector3(enemy.transform.localScale.x * 0.3f, enemy.transform.localScale.x * 0.3f, enemy.transform.localScale.x * 0.3f);
     }
 
@@ -144,22 +144,22 @@ public class EnemyAI : MonoBehaviour
     public GameObject TargetFind(bool canFollowHuman)
     {
         List<Transform> targetList = new List<Transform>();
-        float distance22 = (enemy.transform.position - Player.transform.position).magnitude; //计算和玩家的距离
-        GameObject target1 = firstTarget;
+        float minDistance = (enemy.transform.position - Player.transform.position).magnitude; //计算和玩家的距离
+        GameObject chosen = firstTarget;
 
-        float mexii = enemy.transform.localScale.x / 2;
-        float mexii1 = Player.transform.localScale.x / 2;
+        float myRadius = enemy.transform.localScale.x / 2;
+        float playerRadius = Player.transform.localScale.x / 2;
 
         //如果比玩家大并且距离小于3倍
-        if (mexii> (mexii1 + 1.5f) && distance22 < mexii*3)
+        if (myRadius> (playerRadius + 1.5f) && minDistance < myRadius*3)
         {
             if (Player.transform.position.y > -0.01f)
             {
                 if (canFollowHuman)
                 {
-                    target1 = Player;
+                    chosen = Player;
                     followTime = 0;
-                    return target1;
+                    return chosen;
                 }
             }
         }
@@ -170,11 +170,11 @@ public class EnemyAI : MonoBehaviour
             {
                 if (all.tag == "1S" || all.tag == "2S" || all.tag == "3S" || all.tag == "4S" || all.tag == "5S" || all.tag == "6S" || all.tag == "car" || all.tag == "human")
                 {
-                    float mexi2 = enemy.transform.localScale.x / 2;
-                    float mexi3 = Mathf.Sqrt(all.transform.localScale.x * all.transform.localScale.x / 4 + all.transform.localScale.z * all.transform.localScale.z / 4);
+                    float enemyRadius = enemy.transform.localScale.x / 2;
+                    float thingRadius = Mathf.Sqrt(all.transform.localScale.x * all.transform.localScale.x / 4 + all.transform.localScale.z * all.transform.localScale.z / 4);
 
                     //如果原料比enemy还要小则添加到目标列表里
-                    if (mexi3 +0.5f < mexi2)
+                    if (thingRadius +0.5f < enemyRadius)
                     {
                         targetList.Add(all);
                     }
@@ -191,10 +191,10 @@ public class EnemyAI : MonoBehaviour
                 {
                     float distance = (enemy.transform.position - all.transform.position).magnitude;
                     //以自身为原点获得最近物体
-                    if (distance < distance22)
+                    if (distance < minDistance)
                     {
-                        distance22 = distance;
-                        target1 = all.gameObject;
+                        minDistance = distance;
+                        chosen = all.gameObject;
                     }
                 }
             }
@@ -202,9 +202,9 @@ public class EnemyAI : MonoBehaviour
         else if (targetList.Count > 0)
         {
             int number = Random.Range(0, targetList.Count);
-            target1 = targetList[number].gameObject;
+            chosen = targetList[number].gameObject;
         }
-        return target1;
+        return chosen;
     }
 
     void OnTriggerStay(Collider coll)
@@ -212,17 +212,17 @@ public class EnemyAI : MonoBehaviour
         //将所有可吃的东西缩小，如果食物不是在天上就把加他移到地下
         if (coll.gameObject.tag != "Plane")
         {
-            float xxx = enemy.transform.localScale.x / 2;
-            float zzz = Mathf.Sqrt(coll.transform.localScale.x * coll.transform.localScale.x / 4 + coll.transform.localScale.z * coll.transform.localScale.z / 4);
-            Vector3 xz1 = new Vector3(coll.transform.position.x, 0, coll.transform.position.z);
-            Vector3 xz2 = new Vector3(enemy.transform.position.x, 0, enemy.transform.position.z);
-            float xz3 = (xz1 - xz2).magnitude;
+            float myRadius = enemy.transform.localScale.x / 2;
+            float otherRadius = Mathf.Sqrt(coll.transform.localScale.x * coll.transform.localScale.x / 4 + coll.transform.localScale.z * coll.transform.localScale.z / 4);
+            Vector3 otherPos = new Vector3(coll.transform.position.x, 0, coll.transform.position.z);
+            Vector3 myPos = new Vector3(enemy.transform.position.x, 0, enemy.transform.position.z);
+            float centerDistance = (otherPos - myPos).magnitude;
             //当doudou比接触到原料时，原料缩小
-            if (xxx > zzz + xz3)
+            if (myRadius > otherRadius + centerDistance)
             {
                 coll.transform.localScale = Vector3.Lerp(coll.transform.localScale, coll.transform.localScale * 0.1f, 10 * Time.deltaTime);
-                Vector3 vall = new Vector3(enemy.transform.position.x, -5, enemy.transform.position.z);
-                coll.gameObject.transform.position = Vector3.Lerp(coll.gameObject.transform.position, vall, 10 * Time.deltaTime);
+                Vector3 sinkPos = new Vector3(enemy.transform.position.x, -5, enemy.transform.position.z);
+                coll.gameObject.transform.position = Vector3.Lerp(coll.gameObject.transform.position, sinkPos, 10 * Time.deltaTime);
             }
 
             if (enemy.transform.position.y < -0.01f)
@@ -281,14 +281,14 @@ public class EnemyAI : MonoBehaviour
             }
         }
 
-        int dd = scalelevel + 1;
-        if (dd > 6)
+        int nextLevel = scalelevel + 1;
+        if (nextLevel > 6)
         {
-            dd = 6;
+            nextLevel = 6;
         }
 
         //小于20级时，，当分数大于一定值，enemy变大
-        if (scaleeatnum >= dd * 5)
+        if (scaleeatnum >= nextLevel * 5)
         {
             scaleeatnum = 0;
             scalelevel++;
@@ -316,24 +316,24 @@ public class EnemyAI : MonoBehaviour
     /// </summary>
     public void EnenmyRunTest()
     {
-        float my = enemy.transform.localScale.x / 2;
-        float my1 = Player.transform.localScale.x / 2;
+        float myRadius = enemy.transform.localScale.x / 2;
+        float playerRadius = Player.transform.localScale.x / 2;
         float dis = (enemy.transform.position - Player.transform.position).magnitude;
         GameObject target2 = target;
-        if (dis < 2 * (my + my1))
+        if (dis < 2 * (myRadius + playerRadius))
         {
-            Vector3 dvv = (enemy.transform.position - Player.transform.position).normalized * 3 * (my + my1) + enemy.transform.position;
-            float mmm = (dvv - enemy.transform.position).magnitude;
+            Vector3 fleePoint = (enemy.transform.position - Player.transform.position).normalized * 3 * (myRadius + playerRadius) + enemy.transform.position;
+            float minDistance = (fleePoint - enemy.transform.position).magnitude;
 
             List<Transform> targetList = new List<Transform>();
             foreach (Transform all in canBeEat.transform)
             {
                 if (all.position.y > 0.5f)
                 {
-                    float mexi2 = enemy.transform.localScale.x / 2;
-                    float mexi3 = Mathf.Sqrt(all.transform.localScale.x * all.transform.localScale.x / 4 + all.transform.localScale.z * all.transform.localScale.z / 4);
+                    float enemyRadius = enemy.transform.localScale.x / 2;
+                    float thingRadius = Mathf.Sqrt(all.transform.localScale.x * all.transform.localScale.x / 4 + all.transform.localScale.z * all.transform.localScale.z / 4);
                     //如果原料比enemy还要小则添加到目标列表里
-                    if (mexi3 < mexi2)
+                    if (thingRadius < enemyRadius)
                     {
                         targetList.Add(all);
                     }
@@ -343,11 +343,11 @@ public class EnemyAI : MonoBehaviour
             {
                 foreach (Transform all in targetList)
                 {
-                    float distance = (dvv - all.transform.position).magnitude;
+                    float distance = (fleePoint - all.transform.position).magnitude;
                     //以逃跑点为原点获得最近物体
-                    if (distance < mmm)
+                    if (distance < minDistance)
                     {
-                        mmm = distance;
+                        minDistance = distance;
                         target2 = all.gameObject;
                     }
                 }
