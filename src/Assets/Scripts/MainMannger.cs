@@ -110,7 +110,7 @@ public class MainMannger:MonoBehaviour {
 	float rankTime=0;
 	//等级
 	int[] levels=new int[] {20,10,5,5,2,1,1};
-	int playLevel=6;
+	int playRank=6;
 	//结束界面刷新地图
 	[Header("游戏结束")]
 	public Text[] gameOverRankTexts;
@@ -150,7 +150,7 @@ public class MainMannger:MonoBehaviour {
 
     //速度模式结束UI
     public GameObject speedGameOver;
-    int maxEatScroes=0;
+    int eatPercent=0;
     public Text rewardText;
     public Button speedGOBtn;
 
@@ -422,25 +422,25 @@ public class MainMannger:MonoBehaviour {
             PlayInfor tempInfor=new PlayInfor();
             tempInfor.name=enemynameList[i];
             GameObject enemytemp=enemyList[i];
-            tempInfor.level=enemytemp.GetComponent<EnemyAI>().scores;
+            tempInfor.score=enemytemp.GetComponent<EnemyAI>().scores;
             rankList.Add(tempInfor);
         }
 
         PlayInfor playInfor=new PlayInfor();
         playInfor.name=PlayerPrefs.GetString("playName");
-        playInfor.level=play.GetComponent<PlayControl>().scores;
+        playInfor.score=play.GetComponent<PlayControl>().scores;
 
         rankList.Add(playInfor);
 
         rankList.Sort((left,right)=>{
 
-            if (left.level<right.level)
+            if (left.score<right.score)
             {
                 return 1;
-            }else if(left.level==right.level){
+            }else if(left.score==right.score){
                 return 0;
             }
-            else if(left.level>right.level){
+            else if(left.score>right.score){
                 return -1;
             }
             return 0;
@@ -448,7 +448,7 @@ public class MainMannger:MonoBehaviour {
 
         for (int i = 0; i < rankTexts.Length; i++)
         {
-            rankTexts[i].text=rankList[i].level+"吨  "+rankList[i].name;
+            rankTexts[i].text=rankList[i].score+"吨  "+rankList[i].name;
             rankTexts[i].color=new Color(1,1,1,1);
         }
 
@@ -460,12 +460,12 @@ public class MainMannger:MonoBehaviour {
             if (m.name==PlayerPrefs.GetString("playName"))
             {
                 int num=rankList.IndexOf(m);
-                playLevel=num;
+                playRank=num;
                 playRankText.text=(num+1)+"/"+(enemyList.Count+1);
                 if (num > 2)
                 {
                     rank4.SetActive(true);
-                    rankTexts[3].text=m.level+"吨  "+m.name;
+                    rankTexts[3].text=m.score+"吨  "+m.name;
                     rankTexts[3].color=new Color(1,0.9761f,0,1);
                 }else{
                     rank4.SetActive(false);
@@ -487,7 +487,7 @@ public class MainMannger:MonoBehaviour {
             }
         }
         //求生模式结束
-        if (rankList[0].level>505&&lifeModelOn)
+        if (rankList[0].score>505&&lifeModelOn)
         {
             LifeModelRankGameOver();
             lifeModelOn=false;
@@ -505,26 +505,26 @@ public class MainMannger:MonoBehaviour {
             PlayInfor tempInfor=new PlayInfor();
             tempInfor.name=enemynameList[i];
             GameObject enemytemp=enemyList[i];
-            tempInfor.level=enemytemp.GetComponent<EnemyAI>().scores;
+            tempInfor.score=enemytemp.GetComponent<EnemyAI>().scores;
             rankList.Add(tempInfor);
         }
 
         PlayInfor playInfor=new PlayInfor();
         playInfor.name=PlayerPrefs.GetString("playName");
-        playInfor.level=play.GetComponent<PlayControl>().scores;
+        playInfor.score=play.GetComponent<PlayControl>().scores;
 
         rankList.Add(playInfor);
 
         rankList.Sort((left,right)=>{
-            if (left.level<right.level)
+            if (left.score<right.score)
             {
                 return 1;
             }
-            else if(left.level==right.level)
+            else if(left.score==right.score)
             {
                 return 0;
             }
-            else if(left.level>right.level)
+            else if(left.score>right.score)
             {
                 return -1;
             }
@@ -533,22 +533,22 @@ public class MainMannger:MonoBehaviour {
 
         for (int i = 0; i < gameOverRankTexts.Length; i++)
         {
-            gameOverRankTexts[i].text=rankList[i].level+"吨 "+rankList[i].name;
+            gameOverRankTexts[i].text=rankList[i].score+"吨 "+rankList[i].name;
         }
 
-		int temp_level=PlayerPrefs.GetInt ("levelnum");
+		int levelnum=PlayerPrefs.GetInt ("levelnum");
 
-		if (playLevel<levels.Length) {
-			temp_level+=levels [playLevel];
-			PlayerPrefs.SetInt ("levelnum", temp_level);
+		if (playRank<levels.Length) {
+			levelnum+=levels [playRank];
+			PlayerPrefs.SetInt ("levelnum", levelnum);
 		} else {
-			temp_level+=1;
-			PlayerPrefs.SetInt ("levelnum", temp_level);
+			levelnum+=1;
+			PlayerPrefs.SetInt ("levelnum", levelnum);
 		}
 		
 
         //最大关卡数修改
-        if (playLevel == 0)
+        if (playRank == 0)
         {
             if (!PlayerPrefs.HasKey("maxLevelNum"))
             {
@@ -583,7 +583,7 @@ public class MainMannger:MonoBehaviour {
     public void LifeModelEatOver(){
         lifeGameOver.SetActive(true);
         moneyAD.NativeShowAD();
-        beEatText.text=(playLevel+1)+"";
+        beEatText.text=(playRank+1)+"";
         bgMusic.volume=0.4f;
         Time.timeScale=0;
     }
@@ -683,7 +683,7 @@ public class MainMannger:MonoBehaviour {
         
         int num = a * 100 / maxEatnum;
 
-        maxEatScroes = num;
+        eatPercent = num;
         overPercent.text=num+"%";
         nowPercent.text=num+"%";
         float sliderNum=num/100.0f;
@@ -732,26 +732,26 @@ public class MainMannger:MonoBehaviour {
         speedGameOver.SetActive(true);
         moneyAD.NativeShowAD();
         //判断最高分
-        int mostHighL=PlayerPrefs.GetInt("MostPercent");
-        if (maxEatScroes>mostHighL)
+        int mostPercent=PlayerPrefs.GetInt("MostPercent");
+        if (eatPercent>mostPercent)
         {
-            PlayerPrefs.SetInt("MostPercent",maxEatScroes);
+            PlayerPrefs.SetInt("MostPercent",eatPercent);
         }
         //奖励
         int rewardNum=0;
 
-        if (maxEatScroes<40)
+        if (eatPercent<40)
         {
             rewardNum=1;
-        }else if(maxEatScroes>=40&&maxEatScroes<60){
+        }else if(eatPercent>=40&&eatPercent<60){
             rewardNum=5;
-        }else if(maxEatScroes>=60&&maxEatScroes<70){
+        }else if(eatPercent>=60&&eatPercent<70){
             rewardNum=10;
-        }else if(maxEatScroes>=70&&maxEatScroes<80){
+        }else if(eatPercent>=70&&eatPercent<80){
             rewardNum=20;
-        }else if(maxEatScroes>=80&&maxEatScroes<90){
+        }else if(eatPercent>=80&&eatPercent<90){
             rewardNum=30;
-        }else if(maxEatScroes>=90){
+        }else if(eatPercent>=90){
             rewardNum=50;
         }
         int a=PlayerPrefs.GetInt("levelnum");

@@ -3,5 +3,5 @@ using UnityEngine;
 public class PlayInfor
 {
     public string name;
-    public int level;
+    public int score;
 }
