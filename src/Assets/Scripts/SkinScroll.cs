@@ -8,7 +8,7 @@ public class SkinScroll : MonoBehaviour,IBeginDragHandler, IEndDragHandler {
     float[] scrollPosition = { -0.00156f, 0.022f, 0.0451f, 0.0693f, 0.0924f, 0.1156f, 0.1387f, 0.1627f, 0.1862f, 0.2088f, 0.233f, 0.256f, 0.279f, 0.3023f, 0.3254f, 0.3494f, 0.3729f, 0.3952f, 0.4187f, 0.4422f, 0.466f, 0.4887f, 0.5118f, 0.5348f, 0.559f, 0.5827f, 0.6053f, 0.6291f, 0.6522f, 0.6755f, 0.6988f, 0.7223f, 0.7456f, 0.7685f, 0.7907f, 0.8153f, 0.8391f, 0.8622f, 0.8852f, 0.9084f, 0.932f, 0.9554f, 0.9793f, 1.0027f };
     float targe;
 
-    bool IsDrag = true;
+    bool isSnapping = true;
     public GameObject[] skinIntroduce;
     public int chooseNum;
 
@@ -21,7 +21,7 @@ public class SkinScroll : MonoBehaviour,IBeginDragHandler, IEndDragHandler {
 	
 	// Update is called once per frame
 	void Update () {
-        if (IsDrag)
+        if (isSnapping)
         {
             skinScroll.horizontalNormalizedPosition = Mathf.Lerp(skinScroll.horizontalNormalizedPosition, targe, Time.deltaTime * 4f);
         }
@@ -29,7 +29,7 @@ public class SkinScroll : MonoBehaviour,IBeginDragHandler, IEndDragHandler {
 
     public void OnEndDrag(PointerEventData pointerEventData)
     {
-        IsDrag = true;
+        isSnapping = true;
         float value = skinScroll.horizontalNormalizedPosition;
         int n = 0;
         float dis = Mathf.Abs(value - scrollPosition[n]);
@@ -49,7 +49,7 @@ public class SkinScroll : MonoBehaviour,IBeginDragHandler, IEndDragHandler {
     }
     public void OnBeginDrag(PointerEventData eventData)
     {
-        IsDrag = false;
+        isSnapping = false;
     }
 
     public void GoToChooseSkin()
