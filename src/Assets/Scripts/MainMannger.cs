@@ -1128,8 +1128,8 @@ public class MainMannger:MonoBehaviour {
             {
                 fiveStarGood.SetActive(true);
                 System.DateTime nowtime = System.DateTime.Now;
-                string Year = nowtime.ToShortDateString();
-                PlayerPrefs.SetString("fiveStarTime",Year);
+                string today = nowtime.ToShortDateString();
+                PlayerPrefs.SetString("fiveStarTime",today);
             }else{
                 string dateStr=PlayerPrefs.GetString("fiveStarTime");
                 //判断，对比是否为次日
